@@ -592,6 +592,8 @@ namespace Asteroid_Command
 
             }
             guns.Clear();
+            world.RemoveBody(planet.fixture.Body);
+            PlanetLayer.Children.Remove(planet);
             StartGame();
         }
 
