@@ -4,7 +4,7 @@ using System;
 
 namespace System.Windows.Input
 {
-    public enum Key { None, Enter, Escape, Space, Left, Up, Right, Down, Unknown = 255 }
+    public enum Key { None, Space, Left, Up, Right, Down }
 
     public class Cursor
     {

@@ -74,7 +74,8 @@ namespace System.Windows
 
         static object Create(XElement element, object component, Dictionary<string, object> scope)
         {
-            object created = Activator.CreateInstance(TypeOf(element.Name.NamespaceName, element.Name.LocalName, component));
+            // A nested view's own load error comes through as it is, naming what it could not find.
+            object created = TypeOf(element.Name.NamespaceName, element.Name.LocalName, component).GetConstructor(Type.EmptyTypes).Invoke(BindingFlags.DoNotWrapExceptions, null, null, null);
             Fill(created, element, component, scope);
             return created;
         }
