@@ -604,6 +604,7 @@ namespace Asteroid_Command
         {
             world.RemoveBody(gun.fixture.Body);
             BulletLayer.Children.Remove(gun);
+            Game.numberOfsatellites--;
 
         }
 
