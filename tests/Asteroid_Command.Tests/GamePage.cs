@@ -90,6 +90,17 @@ public class GamePage : IDisposable
         return Do("click ButtonBuy", "wait 2", "click ButtonStartLevel", "wait 2", "show");
     }
 
+    // In build mode with no gun: Start level is refused with the warning, then a bought gun starts play.
+    public void StartingNeedsAGun()
+    {
+        string screen = Do("click ButtonStartLevel", "wait 2", "show");
+        Assert.Contains("Build at least one satellite gun first.", screen);
+        Assert.Contains("[Start level]", screen);
+        screen = Do("click ButtonBuy", "wait 2", "click ButtonStartLevel", "wait 30", "show");
+        Assert.DoesNotContain("[Start level]", screen);
+        Assert.DoesNotContain("Build at least one satellite gun first.", screen);
+    }
+
     // A number on the screen: the one after the label.
     public static long Number(string screen, string label)
     {

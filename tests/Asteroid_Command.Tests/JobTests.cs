@@ -104,12 +104,7 @@ public class JobTests
         using (GamePage page = new GamePage())
         {
             page.StartBuilding();
-            string screen = page.Do("click ButtonStartLevel", "wait 2", "show");
-            Assert.Contains("Build at least one satellite gun first.", screen);
-            Assert.Contains("[Start level]", screen);
-            screen = page.Do("click ButtonBuy", "wait 2", "click ButtonStartLevel", "wait 30", "show");
-            Assert.DoesNotContain("[Start level]", screen);
-            Assert.DoesNotContain("Build at least one satellite gun first.", screen);
+            page.StartingNeedsAGun();
         }
     }
 

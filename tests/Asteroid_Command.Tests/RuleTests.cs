@@ -59,12 +59,8 @@ public class RuleTests
             Assert.True(GamePage.Canvas(screen, "ExplosionLayer")[0] >= 1);
             // With no gun left, the next level's start is refused until one is bought.
             page.WaitFor("Rising storm", 900);
-            screen = page.Do("click ButtonStartBuildMode", "wait 2", "click ButtonStartLevel", "wait 2", "show");
-            Assert.Contains("Build at least one satellite gun first.", screen);
-            Assert.Contains("[Start level]", screen);
-            screen = page.Do("click ButtonBuy", "wait 2", "click ButtonStartLevel", "wait 30", "show");
-            Assert.DoesNotContain("[Start level]", screen);
-            Assert.DoesNotContain("Build at least one satellite gun first.", screen);
+            page.Do("click ButtonStartBuildMode", "wait 2");
+            page.StartingNeedsAGun();
         }
     }
 
