@@ -108,7 +108,6 @@ namespace Asteroid_Command
                     // Each bullet contact removes a flat 200 points of health, whatever the
                     // bullet's speed.
                     health -= 200;
-                    Game.playerScore += 1;
 
                     //update bitmap
                     float healthPercentage = health / origninalHealth;
@@ -125,7 +124,7 @@ namespace Asteroid_Command
 
                         // Each stamp turns the shared crack image again, so later cracks show at
                         // mixed angles.
-                        crackBitmap.Rotate(rand.Next(0, 359));
+                        crackBitmap = crackBitmap.Rotate(rand.Next(0, 359));
                         // Multiply blending with white keeps the crack pixels' own darkness, so
                         // cracks only darken the asteroid and never lighten it.
                         targetBitmap.Blit(new System.Windows.Point(pixelX, pixelY), crackBitmap, new Rect(0, 0, width, height), mycolor, WriteableBitmapExtensions.BlendMode.Multiply);

@@ -28,7 +28,7 @@ namespace Asteroid_Command
         /// </summary>
 		public void ClearKeyPresses()
 		{
-			for(int i = 0; i < 255; i++)
+			for(int i = 0; i < keyStates.Length; i++)
 				keyStates[i] = false;
 		}
 
@@ -53,6 +53,7 @@ namespace Asteroid_Command
 		{
 			target.KeyDown -= new KeyEventHandler(OnKeyDown);
 			target.KeyUp -= new KeyEventHandler(OnKeyUp);
+			target.LostFocus -= new RoutedEventHandler(LostFocus);
 		}
 
         private void OnKeyUp(object sender, KeyEventArgs e)

@@ -143,9 +143,11 @@ namespace Asteroid_Command
             }
             else if (Game.gameState == Game.GameStates.Paused)
             {
-                // Paused only restarts the storyboard, so no simulation or UI update runs until
-                // the state changes.
+                // Paused only restarts the storyboard and keeps the frame clock current, so no
+                // simulation or UI update runs until the state changes, and the paused time is not
+                // stepped on resume.
                 Cursor = Cursors.Arrow;
+                _gameTime.FrameStartTime = DateTime.Now;
                 gameLoop.Begin();
             }
             else
@@ -655,7 +657,7 @@ namespace Asteroid_Command
             CultureInfo culture = new CultureInfo("en-US");
             // The position fields are parsed as integers, while Scale and TargetAngleDiff use
             // en-US number format whatever the user's locale.
-            XmlReader xmlReader = XmlReader.Create("Levels.xml");
+            using XmlReader xmlReader = XmlReader.Create("Levels.xml");
             String text = "";
             Level level = null;
             AsteroidLevelData asteroidData = null;

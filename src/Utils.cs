@@ -21,7 +21,7 @@ namespace Asteroid_Command
             image.CreateOptions = BitmapCreateOptions.None;
             // The path is a resource inside the application package; GetResourceStream returns
             // null for a missing one, so a bad path throws here.
-            System.IO.Stream stream = Application.GetResourceStream(new Uri(path, UriKind.Relative)).Stream;
+            using System.IO.Stream stream = Application.GetResourceStream(new Uri(path, UriKind.Relative)).Stream;
             image.SetSource(stream);
             return new WriteableBitmap(image);
         }

@@ -176,11 +176,16 @@ public class JobTests
         using (GamePage page = new GamePage())
         {
             page.StartLevel();
-            string screen = page.Do("click ButtonPause", "wait 2", "show");
+            double[] playing = GamePage.Canvas(page.Do("wait 60", "show"), "AsteroidLayer");
+            string screen = page.Do("wait 10", "click ButtonPause", "wait 2", "show");
             Assert.Contains("[Resume]", screen);
             double[] paused = GamePage.Canvas(screen, "AsteroidLayer");
-            Assert.Equal(paused, GamePage.Canvas(page.Do("wait 30", "show"), "AsteroidLayer"));
-            screen = page.Do("click ButtonPause", "wait 30", "show");
+            Assert.Equal(paused, GamePage.Canvas(page.Do("wait 120", "show"), "AsteroidLayer"));
+            // The time spent paused is not played in one step: two frames back move less than
+            // the ten before the pause.
+            double[] resumed = GamePage.Canvas(page.Do("click ButtonPause", "wait 2", "show"), "AsteroidLayer");
+            Assert.True(Math.Abs(resumed[1] - paused[1]) < Math.Abs(paused[1] - playing[1]));
+            screen = page.Do("wait 30", "show");
             Assert.Contains("[Pause]", screen);
             Assert.NotEqual(paused, GamePage.Canvas(screen, "AsteroidLayer"));
         }
