@@ -97,13 +97,13 @@ namespace Asteroid_Command
 
         private bool OnCollision(Fixture fixtureA, Fixture fixtureB, FarseerPhysics.Dynamics.Contacts.Contact contact)
         {
-            Body planetBody = fixtureA.Body;
+            Body ownBody = fixtureA.Body;
             Body otherBody = fixtureB.Body;
 
             if (Game.levelState == Game.LevelStates.Playing)
             {
                 //check if asteroid has been hit
-                if ((String)planetBody.UserData == "BULLET" || (String)otherBody.UserData == "BULLET")
+                if ((String)ownBody.UserData == "BULLET" || (String)otherBody.UserData == "BULLET")
                 {
                     // Each bullet contact removes a flat 200 points of health, whatever the
                     // bullet's speed.
@@ -141,7 +141,7 @@ namespace Asteroid_Command
                     //add the score
                     Game.playerScore += 1;
                 }
-                else if ((String)planetBody.UserData == "PLANET" || (String)otherBody.UserData == "PLANET")
+                else if ((String)ownBody.UserData == "PLANET" || (String)otherBody.UserData == "PLANET")
                 {
                     // The population loss scales with the remaining health, so a damaged asteroid
                     // does less harm; health of 0.5 removes 350000 people.

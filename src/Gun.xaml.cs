@@ -132,16 +132,16 @@ namespace Asteroid_Command
 
         private bool OnCollision(Fixture fixtureA, Fixture fixtureB, Contact contact)
         {
-            Body planetBody = fixtureA.Body;
+            Body ownBody = fixtureA.Body;
             Body otherBody = fixtureB.Body;
 
             if (Game.levelState == Game.LevelStates.Playing)
             {
-                if ((String)planetBody.UserData == "ASTEROID" || (String)otherBody.UserData == "ASTEROID")
+                if ((String)ownBody.UserData == "ASTEROID" || (String)otherBody.UserData == "ASTEROID")
                 {
                     isTimeToDelete = true;
                 }
-                if ((String)planetBody.UserData == "PLANET" || (String)otherBody.UserData == "PLANET")
+                if ((String)ownBody.UserData == "PLANET" || (String)otherBody.UserData == "PLANET")
                 {
                     isTimeToDelete = true;
                 }
@@ -158,7 +158,7 @@ namespace Asteroid_Command
 
             {
                 //rotate the gun toward the mouse
-                double cameraRotation = Convert.ToDouble(fixture.Body.Rotation);
+                double gunRotation = Convert.ToDouble(fixture.Body.Rotation);
                 Vector2 objectDirection = new Vector2(0, 1); //Gun Model is facing in 0 degree
                 Vector2 targetDirection = direction; //Where we want to face
                 //convert into angles
@@ -166,7 +166,7 @@ namespace Asteroid_Command
                 double target = Math.Atan2(targetDirection.Y, targetDirection.X);
 
                 //figure out the angle difference
-                double difference = cameraRotation - (target - objectAngle);
+                double difference = gunRotation - (target - objectAngle);
 
                 {
                     // Wraps the difference into -π to π so the gun always takes the shorter way
@@ -179,13 +179,13 @@ namespace Asteroid_Command
                 // to one step around the target.
                 if (difference < 0)
                 {
-                    cameraRotation += turnSpeed;
+                    gunRotation += turnSpeed;
                 }
                 else if (difference > 0)
                 {
-                    cameraRotation -= turnSpeed;
+                    gunRotation -= turnSpeed;
                 }
-                fixture.Body.Rotation = Convert.ToSingle(cameraRotation);
+                fixture.Body.Rotation = Convert.ToSingle(gunRotation);
             }
             
 

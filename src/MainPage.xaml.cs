@@ -311,11 +311,10 @@ namespace Asteroid_Command
             }
             foreach (Asteroid asteroid in deletedAsteroidList)
             {
-                // childrenDirection is half the parent's scaleX. The split happens only while it
+                // asteroidNewScale is half the parent's scaleX. The split happens only while it
                 // is above 0.2, so each generation halves. For example, a parent of scale 1 gives
                 // children with a base of 0.5, and a parent of scale 0.4 gives none.
                 float asteroidNewScale = Convert.ToSingle(asteroid.scaleX / 2);
-                float childrenDirection = asteroidNewScale;
                 Vector2 asteroidPostion = ConvertUnits.ToDisplayUnits(asteroid.compundFixture[0].Body.Position);
                 Vector2 asteroidVelocity = asteroid.compundFixture[0].Body.LinearVelocity;
                 // The asteroid's position and velocity are read before the body leaves the world,
@@ -339,7 +338,7 @@ namespace Asteroid_Command
                 
                 // A deleteDestroy asteroid explodes without splitting. Otherwise random.Next(2, 4)
                 // yields 2 or 3 children, spaced evenly around 6.28 radians.
-                if (asteroid.deleteDestroy == false && childrenDirection > 0.2f)
+                if (asteroid.deleteDestroy == false && asteroidNewScale > 0.2f)
                 {
                     int numberofAsteroid = Convert.ToInt32(random.Next(2, 4));
                     var angle = 6.28f / numberofAsteroid;
@@ -350,25 +349,25 @@ namespace Asteroid_Command
                         // Each offset component is scaled by its own random factor before
                         // normalising, so the spawn direction wobbles away from the even angle.
                         // The children are still placed using the unjittered dx and dy.
-                        Vector2 childirents = new Vector2(dx * random.Next(1, 20), dy * random.Next(1, 20));
-                        childirents.Normalize();
+                        Vector2 childDirection = new Vector2(dx * random.Next(1, 20), dy * random.Next(1, 20));
+                        childDirection.Normalize();
                         // Children spawn between 50 and 200 display units from the parent's centre
                         // along the even angle.
-                        int childrenposition = random.Next(50, 200);
+                        int childrenDistance = random.Next(50, 200);
                         // Each child's scale is the parent-derived base times a factor in 0.5 to
                         // 1.5. For example, a base of 0.5 gives a child scale between 0.25 and
                         // 0.75.
                         float childrenScale = Convert.ToSingle(random.NextDouble() + 0.5f);
-                        float rotatiom = Convert.ToSingle(random.NextDouble());
-                        if (childrenDirection > 0.2f)
+                        float rotation = Convert.ToSingle(random.NextDouble());
+                        if (asteroidNewScale > 0.2f)
                         {
-                            Vector2 childrenPos = new Vector2(asteroidPostion.X + dx * childrenposition, asteroidPostion.Y + dy * childrenposition);
-                            Asteroid childAeteroid = new Asteroid(AsteroidLayer, world, childrenPos, new Vector2(0, 0), 0, Utils.GetRandomAsteroidName(), childrenDirection * childrenScale, childrenDirection * childrenScale, false);
+                            Vector2 childrenPos = new Vector2(asteroidPostion.X + dx * childrenDistance, asteroidPostion.Y + dy * childrenDistance);
+                            Asteroid childAsteroid = new Asteroid(AsteroidLayer, world, childrenPos, new Vector2(0, 0), 0, Utils.GetRandomAsteroidName(), asteroidNewScale * childrenScale, asteroidNewScale * childrenScale, false);
                             // Children inherit the parent's velocity scaled by the base, so
                             // smaller fragments move more slowly. For example, a base of 0.5
                             // halves the velocity.
-                            childAeteroid.compundFixture[0].Body.LinearVelocity = asteroidVelocity *childrenDirection;
-                            asteroids.Add(childAeteroid);
+                            childAsteroid.compundFixture[0].Body.LinearVelocity = asteroidVelocity *asteroidNewScale;
+                            asteroids.Add(childAsteroid);
                         }
                     }
                 }
@@ -400,9 +399,9 @@ namespace Asteroid_Command
                 {
                     // Mouse coordinates are shifted so the screen centre is the origin, matching
                     // the world origin where the planet sits.
-                    Vector2 guVector = new Vector2(Convert.ToSingle(mousePosition.X - Application.Current.Host.Content.ActualWidth / 2), Convert.ToSingle(mousePosition.Y - Application.Current.Host.Content.ActualHeight / 2));
-                    gun.Update(guVector, camera.zoomLevel, bullets);
-                    float length = (ConvertUnits.ToSimUnits(guVector) - gun.fixture.Body.Position).Length();
+                    Vector2 mousePositionRelativeToCanvas = new Vector2(Convert.ToSingle(mousePosition.X - Application.Current.Host.Content.ActualWidth / 2), Convert.ToSingle(mousePosition.Y - Application.Current.Host.Content.ActualHeight / 2));
+                    gun.Update(mousePositionRelativeToCanvas, camera.zoomLevel, bullets);
+                    float length = (ConvertUnits.ToSimUnits(mousePositionRelativeToCanvas) - gun.fixture.Body.Position).Length();
                     if (mouseLeftbuttonDown && Game.levelState == Game.LevelStates.Playing)
                     {
                         if (gun != null)
@@ -438,7 +437,7 @@ namespace Asteroid_Command
                                 // Dividing by zoomLevel maps the screen offset back to world units
                                 // while dragging. A zoomLevel of 0, which NextLevel sets, would
                                 // make this infinite.
-                                gun.fixture.Body.Position = ConvertUnits.ToSimUnits(guVector * (1 / camera.zoomLevel));
+                                gun.fixture.Body.Position = ConvertUnits.ToSimUnits(mousePositionRelativeToCanvas * (1 / camera.zoomLevel));
 
                             }
                         }
@@ -652,7 +651,7 @@ namespace Asteroid_Command
         /// before any Asteriod element, or a level field before any Level element, throws a
         /// NullReferenceException.
         /// </summary>
-        private void LoadXMLLevels(ref List<Level> stages)
+        private void LoadXMLLevels(ref List<Level> levels)
         {
             CultureInfo culture = new CultureInfo("en-US");
             // The position fields are parsed as integers, while Scale and TargetAngleDiff use
