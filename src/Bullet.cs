@@ -115,7 +115,7 @@ namespace Asteroid_Command
             renderBitmap.Blit(new Point(renderBitmap.PixelWidth / 2 - particleBitmap.PixelWidth / 2, renderBitmap.PixelHeight / 2 - particleBitmap.PixelHeight / 2),
                 particleBitmap,
                 r,
-                Color.FromArgb(System.Convert.ToByte(255), 255, 255, 255),
+                Color.FromArgb(255, 255, 255, 255),
                 WriteableBitmapExtensions.BlendMode.Additive);
 
             // Each trail particle starts at the centre and moves against the body's velocity, so

@@ -158,7 +158,7 @@ namespace Asteroid_Command
 
             {
                 //rotate the gun toward the mouse
-                double gunRotation = Convert.ToDouble(fixture.Body.Rotation);
+                double gunRotation = fixture.Body.Rotation;
                 Vector2 objectDirection = new Vector2(0, 1); //Gun Model is facing in 0 degree
                 Vector2 targetDirection = direction; //Where we want to face
                 //convert into angles
@@ -210,8 +210,8 @@ namespace Asteroid_Command
 
             //create the translate transformer
             TranslateTransform translateTransform = new TranslateTransform();
-            translateTransform.X = ConvertUnits.ToDisplayUnits(fixture.Body.Position.X) - ActualWidth / 2; ;
-            translateTransform.Y = ConvertUnits.ToDisplayUnits(fixture.Body.Position.Y) - ActualHeight / 2; ;
+            translateTransform.X = ConvertUnits.ToDisplayUnits(fixture.Body.Position.X) - ActualWidth / 2;
+            translateTransform.Y = ConvertUnits.ToDisplayUnits(fixture.Body.Position.Y) - ActualHeight / 2;
 
             //set the transformations for the user control
             TransformGroup myRenderTransformGroup = new TransformGroup();

@@ -314,7 +314,7 @@ namespace Asteroid_Command
                 // asteroidNewScale is half the parent's scaleX. The split happens only while it
                 // is above 0.2, so each generation halves. For example, a parent of scale 1 gives
                 // children with a base of 0.5, and a parent of scale 0.4 gives none.
-                float asteroidNewScale = Convert.ToSingle(asteroid.scaleX / 2);
+                float asteroidNewScale = asteroid.scaleX / 2;
                 Vector2 asteroidPostion = ConvertUnits.ToDisplayUnits(asteroid.compundFixture[0].Body.Position);
                 Vector2 asteroidVelocity = asteroid.compundFixture[0].Body.LinearVelocity;
                 // The asteroid's position and velocity are read before the body leaves the world,
@@ -340,7 +340,7 @@ namespace Asteroid_Command
                 // yields 2 or 3 children, spaced evenly around 6.28 radians.
                 if (asteroid.deleteDestroy == false && asteroidNewScale > 0.2f)
                 {
-                    int numberofAsteroid = Convert.ToInt32(random.Next(2, 4));
+                    int numberofAsteroid = random.Next(2, 4);
                     var angle = 6.28f / numberofAsteroid;
                     for (int i = 0; i < numberofAsteroid; i++)
                     {
@@ -428,8 +428,8 @@ namespace Asteroid_Command
                         // The selection box follows the gun's position scaled by zoom, centred on
                         // the box's own size.
                         Vector2 GunPosition = Utils.PositionRelativeToCanvas(ConvertUnits.ToDisplayUnits(selectedGun.fixture.Body.Position * camera.zoomLevel));
-                        SelectBox.SetValue(Canvas.LeftProperty, Convert.ToDouble(GunPosition.X - SelectBox.ActualWidth / 2));
-                        SelectBox.SetValue(Canvas.TopProperty, Convert.ToDouble(GunPosition.Y - SelectBox.ActualHeight / 2));
+                        SelectBox.SetValue(Canvas.LeftProperty, GunPosition.X - SelectBox.ActualWidth / 2);
+                        SelectBox.SetValue(Canvas.TopProperty, GunPosition.Y - SelectBox.ActualHeight / 2);
                         if (mouseLeftButtonUp == false)
                         {
                             if (gun.isDragged == true)
@@ -549,7 +549,7 @@ namespace Asteroid_Command
             // Only levels above 0 are tracked, so completing the first level is not reported.
             if (Game.currentLevel > 0)
             {
-                Tracker.TrackFeature("LEVEL_" + Convert.ToString( Convert.ToInt32(Game.currentLevel)) + "_COMPLETED",hostName);
+                Tracker.TrackFeature("LEVEL_" + Convert.ToString(Game.currentLevel) + "_COMPLETED",hostName);
             }
             
             Game.currentLevel++;
@@ -694,15 +694,15 @@ namespace Asteroid_Command
                         }
                         else if(text =="ImageName")
                         {
-                            asteroidData.imageName = Convert.ToString(xmlReader.Value);
+                            asteroidData.imageName = xmlReader.Value;
                         }
                         else if(text=="Name")
                         {
-                            level.name = Convert.ToString(xmlReader.Value);
+                            level.name = xmlReader.Value;
                         }
                         else if(text=="Description")
                         {
-                            level.description = Convert.ToString(xmlReader.Value);
+                            level.description = xmlReader.Value;
                         }
                         break;
                     case XmlNodeType.EndElement:

@@ -33,8 +33,8 @@ namespace Asteroid_Command
             
             // Create and initialize a ScaleTransform.
             ScaleTransform mxScale = new ScaleTransform();
-            mxScale.ScaleX = (double)scale.X;
-            mxScale.ScaleY = (double)scale.Y;
+            mxScale.ScaleX = scale.X;
+            mxScale.ScaleY = scale.Y;
 
             // Create and initialize a RotateTransform.
 

@@ -64,7 +64,7 @@ namespace Asteroid_Command
         {
             // Moves the origin from the host's centre to its top-left: on an 800x600 host, (0, 0)
             // becomes (400, 300).
-            Vector2 newPos = new Vector2((float)(Position.X+(double)(Application.Current.Host.Content.ActualWidth / 2)),(float)(Position.Y+(double)(Application.Current.Host.Content.ActualHeight / 2)));
+            Vector2 newPos = new Vector2((float)(Position.X+Application.Current.Host.Content.ActualWidth / 2),(float)(Position.Y+Application.Current.Host.Content.ActualHeight / 2));
             return newPos;
         }
 
