@@ -254,12 +254,6 @@ namespace Asteroid_Command
                 asteroidToPlanetVector = planet.fixture.Body.Position - asteroid.compundFixture[0].Body.Position;
                 Vector2 aimNormVec = planet.fixture.Body.Position - asteroid.compundFixture[0].Body.Position;
                 aimNormVec.Normalize();
-                // distance is clamped to 70 here but not used afterwards.
-                float distance = asteroidToPlanetVector.Length();
-                if (distance > 70)
-                {
-                    distance = 70;
-                }
                 if (Game.levelState == Game.LevelStates.Playing)
                 {
                     // A steady pull towards the planet, proportional to mass, so every asteroid
@@ -270,11 +264,9 @@ namespace Asteroid_Command
                     // the kick on fewer frames than others.
                     if (Game.isInitalLevelForceApplied == false)
                     {
-                        Vector2 v1 = aimNormVec;
-
                         Vector2 v2 = new Vector2(0, 1);
 
-                        Vector2 v3 = v1;
+                        Vector2 v3 = aimNormVec;
 
                         // This is the angle of the planet direction measured from +Y. A random
                         // offset is added in the range from minus targetAngleDiff up to zero. Sin
@@ -401,7 +393,6 @@ namespace Asteroid_Command
                     // the world origin where the planet sits.
                     Vector2 mousePositionRelativeToCanvas = new Vector2(Convert.ToSingle(mousePosition.X - Application.Current.Host.Content.ActualWidth / 2), Convert.ToSingle(mousePosition.Y - Application.Current.Host.Content.ActualHeight / 2));
                     gun.Update(mousePositionRelativeToCanvas, camera.zoomLevel, bullets);
-                    float length = (ConvertUnits.ToSimUnits(mousePositionRelativeToCanvas) - gun.fixture.Body.Position).Length();
                     if (mouseLeftbuttonDown && Game.levelState == Game.LevelStates.Playing)
                     {
                         if (gun != null)
