@@ -34,7 +34,7 @@ namespace Asteroid_Command
             counter = 0;
         }
 
-        void Tick(object o, EventArgs sender)
+        void Tick(object sender, EventArgs e)
         {
             if (counter < finalText.Length)
             {
